@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -13,6 +14,7 @@ using BrariLor.Class.Define;
 using BrariLor.Class.DownLoader;
 using BrariLor.SubForm;
 using HtmlAgilityPack;
+using HtmlDocument = HtmlAgilityPack.HtmlDocument;
 using Uchukamen.Security;
 
 namespace BrariLor.Class.Analyzer
@@ -54,7 +56,7 @@ namespace BrariLor.Class.Analyzer
 
         public ProgressForm ProgressView { get; set; }
 
-        private const string GsiDownloadUrl = "https://fgd.gsi.go.jp/download/";
+        private static readonly string GsiDownloadUrl = ConfigurationManager.AppSettings["GsiDownloadUrl"];
         private const string GsiLoginUrl = "https://fgd.gsi.go.jp/download/login.php";
         /// <summary>
         /// 地理院ダウンロードを実行
@@ -278,7 +280,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/menu.php");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = false;
-                var tst = await client.GetAsync(new Uri("https://fgd.gsi.go.jp/download/enquete.php"));
+                var tst = await client.GetAsync(new Uri(GsiDownloadUrl + "enquete.php"));
             }
 
             return true;
@@ -331,7 +333,7 @@ namespace BrariLor.Class.Analyzer
                     client.DefaultRequestHeaders.Add("Referer", GsiLoginUrl);
                     client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = true;  // 100-Continue: 要求されているかの確認だからデフォルトはTrue?であっている。
-                    var postCmd = await client.PostAsync(GsiLoginUrl, content);
+                    var postCmd = await client.PostAsync(GsiDownloadUrl + "login.php", content);
                     var responseTxt = await postCmd.Content.ReadAsStringAsync();
                     var hdoc = new HtmlDocument();
                     hdoc.LoadHtml(responseTxt);
@@ -404,7 +406,7 @@ namespace BrariLor.Class.Analyzer
                     client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/enquete.php");
                     client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = true;
-                    var request = await client.PostAsync(new Uri("https://fgd.gsi.go.jp/download/enqresult.php"), content);
+                    var request = await client.PostAsync(new Uri(GsiDownloadUrl + "enqresult.php"), content);
                 }
             }
             return true;
@@ -428,7 +430,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Connection.Add("keep-alive");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = true;
-                var request = await client.GetAsync("https://fgd.gsi.go.jp/download/menu.php");
+                var request = await client.GetAsync(GsiDownloadUrl + "menu.php");
             }
             return true;
         }
@@ -462,8 +464,8 @@ namespace BrariLor.Class.Analyzer
                     client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = true;
                     // The Referer of the list request has to match this page for the selected tab.
-                    var url = isAlti ? "https://fgd.gsi.go.jp/download/mapGis.php?tab=dem" :
-                        "https://fgd.gsi.go.jp/download/mapGis.php";
+                    var url = isAlti ? GsiDownloadUrl + "mapGis.php?tab=dem" :
+                        GsiDownloadUrl + "mapGis.php";
 
                     var request = await client.PostAsync(new Uri(url), content);
                 }
@@ -556,7 +558,7 @@ namespace BrariLor.Class.Analyzer
                     // CancelState is static and must be set before this runs. Its token lets a
                     // user cancel stop the slow list.php post.
                     token = CancelState.Token;
-                    var request = await client.PostAsync(new Uri("https://fgd.gsi.go.jp/download/list.php"), content, token); //(このあたりは10秒かかる。)
+                    var request = await client.PostAsync(new Uri(GsiDownloadUrl + "list.php"), content, token); //(このあたりは10秒かかる。)
                     var txt = await request.Content.ReadAsStringAsync();
                     return txt;
                 }
@@ -614,7 +616,7 @@ namespace BrariLor.Class.Analyzer
                     client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = true;
                     token = CancelState.Token;
-                    var request = await client.PostAsync(new Uri("https://fgd.gsi.go.jp/download/list.php"), content, token);
+                    var request = await client.PostAsync(new Uri(GsiDownloadUrl + "list.php"), content, token);
                     var txt = await request.Content.ReadAsStringAsync();
                     return txt;
                 }
@@ -905,7 +907,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/list.php");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = true;
-                var request = await client.GetAsync("https://fgd.gsi.go.jp/download/LogOut.php");
+                var request = await client.GetAsync(GsiDownloadUrl + "LogOut.php");
             }
             return recvText.Length > 0;
         }
