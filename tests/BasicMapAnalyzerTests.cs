@@ -50,5 +50,22 @@ namespace BrariLor.Tests
             Assert.StartsWith("MeshCode:5339-47", log);
             Assert.Contains("建築物の外周線", log);
         }
+
+        [Fact]
+        public async Task ElevationFileOfTheRequestedClassIsListed()
+        {
+            var items = await Execute(@"<Dem Download=""1"" Enabled=""1"" DemType=""10"" />", "5339-45", "5339-46");
+
+            Assert.Equal(2, items.Count);
+            var found = items[0];
+            Assert.Equal(JobStateClass.UnProcessed, found.DownloadState);
+            Assert.Equal(BasicMapClass.数値標高モデル10M, found.BasicMapClassCode);
+            Assert.Equal("FG-GML-5339-45-DEM10B", found.DownloadAddress);
+            Assert.Equal(1843200, found.FileSize);
+            Assert.Equal(1, found.Index);
+            Assert.Equal(JobStateClass.NotFound, items[1].DownloadState);
+            Assert.Equal("5339-46", items[1].MeshCode);
+            Assert.Equal(BasicMapClass.数値標高モデル10M, items[1].BasicMapClassCode);
+        }
     }
 }

@@ -845,7 +845,7 @@ namespace BrariLor.Class.Analyzer
                                 // the date part of the page value is not kept. For example, mesh
                                 // 5438 with class DEM10B gives "FG-GML-5438-DEM10B".
                                 currentText = "FG-GML-" + meshCode + @"-" + classCode;
-                                var downloadClasssCode = dlItems[4].ToUpper().Replace(".ZIP", "");
+                                var downloadClasssCode = dlItems[3].ToUpper().Replace(".ZIP", "");
                                 // Only files whose fourth dash-separated part, upper-cased and
                                 // without ".ZIP", equals the requested elevation class code become
                                 // download items. Other elevation classes listed on the same page
