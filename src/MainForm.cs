@@ -122,7 +122,12 @@ namespace BrariLor
                     }
                 }
 
-                var result = new RemoteResult { AppName = _param.HostApp.Name, DownLoadRootPath = _param.DownLoadPath };
+                var result = new RemoteResult
+                {
+                    AppName          = _param.HostApp.Name,
+                    DownLoadRootPath = _param.DownLoadPath,
+                    IsSuccess        = items.All(i => i.DownloadState != JobStateClass.Fail)
+                };
                 result.NumedicalMapFile.Files = NumericalMapDownloader.MeltFileList;
                 result.Save(Path.Combine(_param.DownLoadPath, RemoteResult.ResultFileName), Encoding.GetEncoding("shift_jis"));
             }

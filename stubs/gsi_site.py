@@ -102,8 +102,10 @@ class Handler(http.server.BaseHTTPRequestHandler):
         for name, size in CATALOGUE:
             parts = name.split("-")
             if parts[2] == mesh and parts[3] in codes:
-                rows.append('<tr><td><input type="checkbox" name="del" value="{0}" id="chk{1}"></td>'
-                            '<td>{0}</td><td align="right">{2}</td></tr>'.format(name, len(rows) + 1, size))
+                # Elevation checkbox ids look like chkMesh10B1, as in the sample row quoted by DecodeDemPath.
+                prefix = "Mesh" + parts[3][3:] if s.get("tab") == 1 else ""
+                rows.append('<tr><td><input type="checkbox" name="del" value="{0}" id="chk{1}{2}"></td>'
+                            '<td>{0}</td><td align="right">{3}</td></tr>'.format(name, prefix, len(rows) + 1, size))
         return "".join(rows)
 
 

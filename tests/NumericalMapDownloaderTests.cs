@@ -11,7 +11,7 @@ namespace BrariLor.Tests
     [Collection("site")]
     public class NumericalMapDownloaderTests
     {
-        private static async Task<string> Download(string meshCode, string outPutPath)
+        private static async Task<string> Download(string meshCode, string outPutPath, bool downloaded = true)
         {
             using (var log = new LogForm())
             {
@@ -23,7 +23,7 @@ namespace BrariLor.Tests
                     MeshCode = meshCode,
                     DownloadAddress = ConfigurationManager.AppSettings["NumericalMapUrl"] + $"L03-b/L03-b-11/L03-b-11-{meshCode}-jgd_GML.zip"
                 };
-                Assert.True(await NumericalMapDownloader.GetNumericalMapFile(item, outPutPath));
+                Assert.Equal(downloaded, await NumericalMapDownloader.GetNumericalMapFile(item, outPutPath));
                 return log.Controls[0].Text;
             }
         }
@@ -49,14 +49,14 @@ namespace BrariLor.Tests
         });
 
         [Fact]
-        public void MissingArchiveIsLoggedAsUnpackFailure() => Ui.Run(async () =>
+        public void MissingArchiveIsNotSavedAndFails() => Ui.Run(async () =>
         {
             var dir = NewFolder();
 
-            var log = await Download("6441", dir);
+            var log = await Download("6441", dir, false);
 
             Assert.Empty(NumericalMapDownloader.MeltFileList);
-            Assert.Contains("Fail\tファイル解凍時エラー", log);
+            Assert.Contains("Fail\tサーバへ接続できません。", log);
         });
     }
 }

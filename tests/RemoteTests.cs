@@ -73,7 +73,8 @@ namespace BrariLor.Tests
             var text = File.ReadAllText(path, Encoding.GetEncoding("shift_jis"));
             Assert.StartsWith("<?xml version=\"1.0\" encoding=\"shift_jis\"", text);
             var root = XDocument.Parse(text).Root;
-            Assert.Equal("0", root.Element("Status").Value);
+            // IsSuccess was left false, so the host reads an abnormal end.
+            Assert.Equal("1", root.Element("Status").Value);
             var mapFile = root.Element("MapFile");
             Assert.Equal("1", mapFile.Attribute("count").Value);
             Assert.Equal(existing, mapFile.Element("File").Element("Path").Value);

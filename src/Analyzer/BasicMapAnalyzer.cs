@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -141,6 +142,14 @@ namespace BrariLor.Class.Analyzer
                             var rec = GetErrorRecord(meshCode);
                             result.Add(rec);
                         }
+                        // A failed or timed-out request is an error for this mesh; a user cancel
+                        // still ends the whole run.
+                        catch (Exception ex) when (ex is HttpRequestException || (ex is TaskCanceledException && !CancelState.IsCancellationRequested))
+                        {
+                            var msg = ex.Message;
+                            var rec = GetErrorRecord(meshCode);
+                            result.Add(rec);
+                        }
                     }
                 }
 
@@ -177,6 +186,14 @@ namespace BrariLor.Class.Analyzer
                             result.Add(rec);
                         }
                         catch (AggregateException ex)
+                        {
+                            var msg = ex.Message;
+                            var rec = GetErrorAltiRecord(meshCode);
+                            result.Add(rec);
+                        }
+                        // A failed or timed-out request is an error for this mesh; a user cancel
+                        // still ends the whole run.
+                        catch (Exception ex) when (ex is HttpRequestException || (ex is TaskCanceledException && !CancelState.IsCancellationRequested))
                         {
                             var msg = ex.Message;
                             var rec = GetErrorAltiRecord(meshCode);
@@ -338,8 +355,10 @@ namespace BrariLor.Class.Analyzer
                     var hdoc = new HtmlDocument();
                     hdoc.LoadHtml(responseTxt);
                     // The login response must contain an input named postKey. Its value is passed
-                    // to the questionnaire post that comes next.
-                    var postKeyNode = hdoc.DocumentNode.SelectSingleNode("//input[@name=\"postKey\"]");
+                    // to the questionnaire post that comes next. A response without it (a failed
+                    // login) makes the mesh an error item.
+                    var postKeyNode = hdoc.DocumentNode.SelectSingleNode("//input[@name=\"postKey\"]")
+                        ?? throw new HttpRequestException("ログインできませんでした。");
                     postKey = postKeyNode.GetAttributeValue("value", "");
                 }
             }
@@ -833,10 +852,10 @@ namespace BrariLor.Class.Analyzer
                                 var idx = 0;
                                 if (id.Length > 3)
                                 {
-                                    // The checkbox id, upper-cased with "CHK" removed, becomes the
-                                    // item Index. Ids of three characters or fewer leave the index
-                                    // at 0.
-                                    idx = Convert.ToInt32(id.Replace("CHK", ""));
+                                    // The number at the end of the checkbox id becomes the item
+                                    // Index, for example 1 for "chkMesh10B1". Ids of three
+                                    // characters or fewer, or without such a number, leave it at 0.
+                                    int.TryParse(Regex.Match(id, @"\d+$").Value, out idx);
                                 }
                                 var classCode = BasicMapDemClassification.ToDownloadCode(targetClass.DigitalElevationClass);
                                 var bmapCode = InflowConditionClassification.ToDownloadClassCode(classCode);

@@ -216,15 +216,15 @@ namespace BrariLor.Class.DownLoader
                         
                         // ダウンロード実行
                         var response = await client.GetAsync(dlItem.DownloadAddress, cancellationToken);
+                        // An error page, such as not found, is not saved as the zip: it fails as an
+                        // HTTP error below.
+                        response.EnsureSuccessStatusCode();
 
                         // コンテントを受信データをファイルストリームへ出力する。
                         using (var fileStream = System.IO.File.Create(outputFileFullPath))
                         {
                             using (Stream s = await response.Content.ReadAsStreamAsync())
                             {
-                                // The response status is never checked, so an error page body
-                                // would be saved as the zip. A failed unpack then reports it as an
-                                // extraction error.
                                 s.CopyTo(fileStream);
                                 fileStream.Flush();
                             }

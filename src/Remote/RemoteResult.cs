@@ -100,9 +100,6 @@ namespace BrariLor.Class.Remote {
 				//-----------------------------
 				// 正常終了フラグ
 				//-----------------------------
-				this.IsSuccess = true;
-				// IsSuccess is set to true just above, so Status is always written as 0 by this
-				// method.
 				root.Add(new XElement("Status", this.IsSuccess ? 0 : 1));		// 1が異常終了
 
 				//-----------------------------
