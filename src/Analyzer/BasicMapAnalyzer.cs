@@ -130,15 +130,13 @@ namespace BrariLor.Class.Analyzer
                                 ProgressView.Refresh();
                             }
                         }
-                        catch (SocketException ex)
+                        catch (SocketException)
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorRecord(meshCode);
                             result.Add(rec);
                         }
-                        catch (AggregateException ex)
+                        catch (AggregateException)
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorRecord(meshCode);
                             result.Add(rec);
                         }
@@ -146,7 +144,6 @@ namespace BrariLor.Class.Analyzer
                         // still ends the whole run.
                         catch (Exception ex) when (ex is HttpRequestException || (ex is TaskCanceledException && !CancelState.IsCancellationRequested))
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorRecord(meshCode);
                             result.Add(rec);
                         }
@@ -179,15 +176,13 @@ namespace BrariLor.Class.Analyzer
                                 ProgressView.Refresh();
                             }
                         }
-                        catch (SocketException ex)
+                        catch (SocketException)
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorAltiRecord(meshCode);
                             result.Add(rec);
                         }
-                        catch (AggregateException ex)
+                        catch (AggregateException)
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorAltiRecord(meshCode);
                             result.Add(rec);
                         }
@@ -195,7 +190,6 @@ namespace BrariLor.Class.Analyzer
                         // still ends the whole run.
                         catch (Exception ex) when (ex is HttpRequestException || (ex is TaskCanceledException && !CancelState.IsCancellationRequested))
                         {
-                            var msg = ex.Message;
                             var rec = GetErrorAltiRecord(meshCode);
                             result.Add(rec);
                         }
@@ -297,7 +291,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/menu.php");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = false;
-                var tst = await client.GetAsync(new Uri(GsiDownloadUrl + "enquete.php"));
+                await client.GetAsync(new Uri(GsiDownloadUrl + "enquete.php"));
             }
 
             return true;
@@ -425,7 +419,7 @@ namespace BrariLor.Class.Analyzer
                     client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/enquete.php");
                     client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = true;
-                    var request = await client.PostAsync(new Uri(GsiDownloadUrl + "enqresult.php"), content);
+                    await client.PostAsync(new Uri(GsiDownloadUrl + "enqresult.php"), content);
                 }
             }
             return true;
@@ -449,7 +443,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Connection.Add("keep-alive");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = true;
-                var request = await client.GetAsync(GsiDownloadUrl + "menu.php");
+                await client.GetAsync(GsiDownloadUrl + "menu.php");
             }
             return true;
         }
@@ -486,7 +480,7 @@ namespace BrariLor.Class.Analyzer
                     var url = isAlti ? GsiDownloadUrl + "mapGis.php?tab=dem" :
                         GsiDownloadUrl + "mapGis.php";
 
-                    var request = await client.PostAsync(new Uri(url), content);
+                    await client.PostAsync(new Uri(url), content);
                 }
             }
             return true;
@@ -926,7 +920,7 @@ namespace BrariLor.Class.Analyzer
                 client.DefaultRequestHeaders.Add("Referer", "https://fgd.gsi.go.jp/download/list.php");
                 client.DefaultRequestHeaders.Add("Host", "fgd.gsi.go.jp");
                 client.DefaultRequestHeaders.ExpectContinue = true;
-                var request = await client.GetAsync(GsiDownloadUrl + "LogOut.php");
+                await client.GetAsync(GsiDownloadUrl + "LogOut.php");
             }
             return recvText.Length > 0;
         }

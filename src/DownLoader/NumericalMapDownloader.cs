@@ -301,7 +301,7 @@ namespace BrariLor.Class.DownLoader
                                 logRec.ResultText = "ファイルを解凍しました。";
                                 logRec.JobState = JobStateClass.Successful;
                             }
-                            catch (Exception _)
+                            catch (Exception)
                             {
                                 // Any extraction failure, including a corrupt zip, is logged as an
                                 // error. The method still goes on to return true.
@@ -315,7 +315,7 @@ namespace BrariLor.Class.DownLoader
 
                         AddLogText(logRec); 
                     }
-                    catch (OperationCanceledException _)
+                    catch (OperationCanceledException)
                     {
                         AddLogText(new MessageRecord()
                         {
@@ -327,7 +327,7 @@ namespace BrariLor.Class.DownLoader
                         CancelState.Cancel();
                         return false;
                     }
-                    catch (System.IO.IOException _)
+                    catch (System.IO.IOException)
                     {
                         AddLogText(new MessageRecord()
                         {
@@ -337,7 +337,7 @@ namespace BrariLor.Class.DownLoader
                         CancelState.Cancel();
                         return false;
                     }
-                    catch (System.Net.Http.HttpRequestException _)
+                    catch (System.Net.Http.HttpRequestException)
                     {
                         AddLogText(new MessageRecord()
                         {
