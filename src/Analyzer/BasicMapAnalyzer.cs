@@ -27,7 +27,7 @@ namespace BrariLor.Class.Analyzer
     public class BasicMapAnalyzer:IDisposable
     {
         /// <summary>
-        /// Not used by the code shown.
+        /// Not used.
         /// </summary>
         private const int TimeOutMs = 30000;
         private readonly string _userId;

@@ -166,7 +166,7 @@ namespace BrariLor.Class.DownLoader
                     client.DefaultRequestHeaders.Add("upgrade-insecure-requests", "1");
 
                     // 国土数値から親ページへのアドレスを作成
-                    var parentUrl = "https://nlftp.mlit.go.jp/ksj/gml/datalist/KsjTmplt-L03-b.html";
+                    var parentUrl = $"https://nlftp.mlit.go.jp/ksj/gml/datalist/KsjTmplt-{LandUserClass}.html";
                     client.DefaultRequestHeaders.Referrer = new Uri(parentUrl);
                     client.DefaultRequestHeaders.Add("Host", "nlftp.mlit.go.jp");
                     client.DefaultRequestHeaders.ExpectContinue = false;
